@@ -130,7 +130,7 @@ public class FacebookManager : MonoBehaviour
                 {
                     if (key == "first_name")
                     {
-                        _name += result2.ResultDictionary[key].ToString();
+                        _name = result2.ResultDictionary[key].ToString();
                     }
                     if (key == "last_name")                      
                     {                        

@@ -150,6 +150,7 @@ public class GameManager : MonoBehaviour
         // Create Pools
         GameState = GameState.Prepare;
         gameState = GameState.Prepare;
+        StartCoroutine(LerpBackgroundColor());
         // Each missile prefab gets maxActiveMissile * 2 copies, e.g. 5 active and 3 prefabs gives
         // 30 pooled missiles, 10 per difficulty.
         foreach (var missile in missiles)

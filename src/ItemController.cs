@@ -1,6 +1,8 @@
 using BeltezaGames;
 using UnityEngine;
 
+public enum ItemType { Coin, Protector, Booster }
+
 public class ItemController : MonoBehaviour
 {
     public ItemType itemType;

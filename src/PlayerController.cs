@@ -4,6 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum PlayerState { Prepare, Living, Die }
+
 /// <summary>
 /// Steers by joystick, carries a timed shield and boost, and announces state changes through
 /// PlayerStateChanged.
@@ -240,6 +242,7 @@ public class PlayerController : MonoBehaviour
         this.playerCollider.enabled = false;
         this.protector.SetActive(false);
         this.trail.SetActive(false);
+        _deadBody.SetActive(true);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)

@@ -4,6 +4,7 @@ using UnityEngine.UI;
 using DranoVel;
 using UnityEngine.SceneManagement;
 using Facebook.Unity;
+using BeltezaGames;
 
 
 /// <summary>
@@ -227,8 +228,8 @@ public class UIManager : MonoBehaviour {
                 string m = DailyRewardManager.Instance.TimeUntilNextReward.Minutes.ToString();
                 string s = DailyRewardManager.Instance.TimeUntilNextReward.Seconds.ToString();
 
-                // Seconds carry no unit label; for 2h 5m 9s this reads "2 Hours 5 Minutes 9".
-                rewardText.text = h + " Hours " + m + " Minutes " + s;
+                // For 2h 5m 9s this reads "2 Hours 5 Minutes 9 Seconds".
+                rewardText.text = h + " Hours " + m + " Minutes " + s + " Seconds";
             }
 
             //show or hide the next reward button
@@ -244,12 +245,12 @@ public class UIManager : MonoBehaviour {
 
             // The ad button shows on the main menu or while game over is visible, and only when a
             // rewarded video is loaded.
-            if (GameManager.Instance.GameState == GameState.MainMenu || gameOverUI.activeInHierarchy)
+            if (GameManager.Instance.GameState == GameState.Prepare || gameOverUI.activeInHierarchy)
             {
                 //show the ad button when there is a rewarded video loaded
                 watchAdforCoinsBtn.SetActive(ChartboostAds.instance.hasRewardedVideo);
             }
-            else if (GameManager.Instance.GameState == GameState.MainMenu)
+            else if (GameManager.Instance.GameState == GameState.Prepare)
             {
                 watchAdforCoinsBtn.SetActive(false);
             }
@@ -394,7 +395,7 @@ public class UIManager : MonoBehaviour {
 
         _mainMenuCoinsTxt.text = CoinManager.Instance.Coins.ToString();
 
-        if (GameManager.Instance.GameState == GameState.MainMenu)
+        if (GameManager.Instance.GameState == GameState.Prepare)
         {
             GameManager.Instance.StartGame();
         }
