@@ -113,8 +113,10 @@ namespace UnityEngine
         }
 
         /// Presses at a screen point: OnPointerDown to the topmost handler there, and mouse button 0.
+        /// Pending Starts run first, as Unity's event system delivers input in a frame's Update.
         public static void Touch(float x, float y)
         {
+            RunStarts();
             Input.mousePosition = new Vector3(x, y, 0);
             Input.mouseHeld = true;
             Input.mouseDown = true;
