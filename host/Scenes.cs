@@ -192,10 +192,6 @@ public static class Scenes
         Btn("coinShopBtn", coinDisplay, ui.OpenCoinShop);
         var playBtn = Btn("playBtn", canvas, ui.PlayBtn);
         var restartBtn = Btn("restartBtn", canvas, () => ui.RestartBtn(0.5f));
-        Btn("characterBtn", canvas, ui.CharacterBtn);
-        Btn("leaderboardBtn", canvas, ui.ShowLeaderboard);
-        Btn("settingBtn", canvas, ui.SettingBtn);
-        Btn("testBtn", canvas, () => gm.Test());
         var watchAdBtn = Btn("watchAdforCoinsBtn", canvas, () => ui.WatchAdforCoinsBtn(0));
         var dailyRewardUI = Btn("dailyRewardUI", canvas, ui.DailyRewardBtn);
         var rewardText = Label("rewardText", dailyRewardUI);
@@ -209,8 +205,12 @@ public static class Scenes
         var pauseWindow = Ui("_pauseWindow", canvas, false);
         Btn("resumeBtn", pauseWindow, ui.PlayBtn);
 
-        var gameOverUI = Ui("gameOverUI", canvas, false);
-        Label("gameOverTxt", gameOverUI, "Game Over");
+        // The menu's buttons: shown at the start and at game over, hidden while playing.
+        var gameOverUI = Ui("gameOverUI", canvas);
+        Btn("characterBtn", gameOverUI, ui.CharacterBtn);
+        Btn("leaderboardBtn", gameOverUI, ui.ShowLeaderboard);
+        Btn("settingBtn", gameOverUI, ui.SettingBtn);
+        Btn("testBtn", gameOverUI, () => gm.Test());
         var gameOverWindow = Ui("_gameOverWindow", canvas, false);
         var scores = new Text[6];
         string[] scoreNames = { "_missileCount", "_itemCount", "_missileScore", "_itemScore", "_timeScore", "_totalScore" };

@@ -134,15 +134,24 @@ public class CharacterTests : GameTest
         Engine.Release();
         Assert.Equal(-(200 + 20), player.GetComponent<Rigidbody2D>().angularVelocity, 3);
 
-        MissileController missile = null;
-        for (int i = 0; i < 150 && missile == null; i++)
+        Die();
+        Assert.Equal("Char_2_dead", Find("deadBody").GetComponent<SpriteRenderer>().sprite.name);
+    }
+
+    /// <summary>Puts missiles on the player until it dies (a shield takes one); the menu comes back at game over.</summary>
+    static void Die()
+    {
+        for (int i = 0; i < 600 && GameManager.Instance.GameState == GameState.Playing; i++)
         {
             Engine.Frame(F);
-            missile = Object.FindObjectOfType<MissileController>();
+            var missile = Object.FindObjectOfType<MissileController>();
+            if (missile != null)
+            {
+                missile.transform.position = Find("player").transform.position;
+            }
         }
-        missile.transform.position = player.transform.position;
+        Assert.Equal(GameState.GameOver, GameManager.Instance.GameState);
         Engine.Run(0.1f);
-        Assert.Equal("Char_2_dead", Find("deadBody").GetComponent<SpriteRenderer>().sprite.name);
     }
 
     [Fact]
@@ -152,6 +161,8 @@ public class CharacterTests : GameTest
         Tap("selectButon");
         Engine.Run(0.1f);
         Assert.Equal(GameState.Playing, GameManager.Instance.GameState);
+        Die();
+        Engine.Run(3);
 
         OpenCharacters();
         Tap("backBtn");
@@ -214,6 +225,8 @@ public class CharacterTests : GameTest
         Tap("unlockButton");
         Tap("selectButon");
         Engine.Run(0.1f);
+        Die();
+        Engine.Run(3);
         OpenCharacters();
         Assert.Equal(-10, X(0), 3);
         Assert.Equal(0, X(2), 3);
