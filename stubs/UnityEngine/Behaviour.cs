@@ -24,8 +24,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled { get { return isOn; } }
     }
 
     public class MonoBehaviour : Behaviour
@@ -41,17 +39,7 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine)
         {
-            Engine.StopCoroutines(this, routine, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            Engine.StopCoroutines(this, null, routine);
-        }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopCoroutines(this, null, null);
+            Engine.StopCoroutines(this, routine);
         }
 
         /// Calls the method of that name (any access level) after that much scaled time.
@@ -84,7 +72,6 @@ namespace UnityEngine
         internal readonly MonoBehaviour owner;
         internal readonly IEnumerator routine;
         internal double wait;
-        internal Coroutine waitFor;
         internal int frame;
         internal bool done;
 

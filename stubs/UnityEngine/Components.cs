@@ -12,7 +12,6 @@ namespace UnityEngine
         public float orthographicSize = 5;
         public float aspect = 1080f / 1920f;
         public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0);
-        public bool orthographic = true;
 
         /// The first enabled Camera on an active scene object.
         public static Camera main

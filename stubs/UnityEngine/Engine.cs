@@ -318,7 +318,7 @@ namespace UnityEngine
             }
             if (mb != null && !go.activeInHierarchy)
             {
-                StopCoroutines(mb, null, null);
+                StopCoroutines(mb, null);
             }
         }
 
@@ -498,11 +498,11 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine which)
+        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine)
         {
             foreach (Coroutine co in coroutines)
             {
-                if (co.owner == owner && (routine is null || co.routine == routine) && (which is null || co == which))
+                if (co.owner == owner && (routine is null || co.routine == routine))
                 {
                     co.done = true;
                 }
@@ -514,7 +514,6 @@ namespace UnityEngine
         {
             co.frame = Time.frameCount;
             co.wait = 0;
-            co.waitFor = null;
             bool more;
             try
             {
@@ -531,18 +530,9 @@ namespace UnityEngine
                 co.done = true;
                 return;
             }
-            object yielded = co.routine.Current;
-            if (yielded is WaitForSeconds w)
+            if (co.routine.Current is WaitForSeconds w)
             {
                 co.wait = w.seconds;
-            }
-            else if (yielded is Coroutine inner)
-            {
-                co.waitFor = inner;
-            }
-            else if (yielded is IEnumerator nested)
-            {
-                co.waitFor = co.owner.StartCoroutine(nested);
             }
         }
 
@@ -570,10 +560,6 @@ namespace UnityEngine
                     {
                         continue;
                     }
-                }
-                if (co.waitFor is not null && !co.waitFor.done)
-                {
-                    continue;
                 }
                 Step(co);
             }

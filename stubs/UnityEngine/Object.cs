@@ -385,21 +385,6 @@ namespace UnityEngine
             return found.ToArray();
         }
 
-        /// This object first, then its active children, depth first.
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            for (int i = 0; found == null && i < transform.childCount; i++)
-            {
-                GameObject child = transform.GetChild(i).gameObject;
-                if (child.activeInHierarchy)
-                {
-                    found = child.GetComponentInChildren<T>();
-                }
-            }
-            return found;
-        }
-
         /// Calls the parameterless method of that name on every MonoBehaviour of an active object.
         public void SendMessage(string methodName)
         {
@@ -441,7 +426,6 @@ namespace UnityEngine
         public T GetComponent<T>() { return go.GetComponent<T>(); }
         public Component GetComponent(Type type) { return go.GetComponent(type); }
         public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
         public void SendMessage(string methodName) { go.SendMessage(methodName); }
     }
 }

@@ -23,7 +23,6 @@ namespace UnityEngine
         /// Degrees per second, positive anticlockwise.
         public float angularVelocity;
         public RigidbodyConstraints2D constraints;
-        public bool isKinematic;
 
         /// The transform's world x, y.
         public Vector2 position

@@ -76,12 +76,6 @@ namespace UnityEngine
         }
     }
 
-    public static class Screen
-    {
-        public static int width { get { return 1080; } }
-        public static int height { get { return 1920; } }
-    }
-
     public static class Application
     {
         public static int targetFrameRate { get; set; } = -1;
@@ -108,11 +102,6 @@ namespace UnityEngine
         public static void Log(object message)
         {
             Console.Error.WriteLine(message);
-        }
-
-        public static void LogWarning(object message)
-        {
-            Console.Error.WriteLine("Warning: " + message);
         }
 
         public static void LogError(object message)

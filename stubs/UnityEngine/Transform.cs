@@ -93,11 +93,6 @@ namespace UnityEngine
             return m_Children.ToArray().GetEnumerator();
         }
 
-        public void SetParent(Transform parent)
-        {
-            SetParent(parent, true);
-        }
-
         public void SetParent(Transform parent, bool worldPositionStays)
         {
             for (Transform t = parent; t is not null; t = t.m_Parent)
