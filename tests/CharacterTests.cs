@@ -111,12 +111,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void SelectStartsPlayAtOnceWithThatCharacter()
     {
-        OpenCharacters();
-        Tap("testBtn");
-        Engine.Run(0.6f);
-        Swipe(-400);
-        Tap("unlockButton");
-        Tap("selectButon");
+        BuyAndSelectTheThirdCharacter();
         Engine.Frame(F);
         var player = Find("player");
         player.transform.position = new Vector3(1000, 1000, 0); // away from the items
@@ -136,6 +131,17 @@ public class CharacterTests : GameTest
 
         Die();
         Assert.Equal("Char_2_dead", Find("deadBody").GetComponent<SpriteRenderer>().sprite.name);
+    }
+
+    /// <summary>Pays 777 through the test button, then unlocks and selects Char_2.</summary>
+    static void BuyAndSelectTheThirdCharacter()
+    {
+        OpenCharacters();
+        Tap("testBtn");
+        Engine.Run(0.6f);
+        Swipe(-400);
+        Tap("unlockButton");
+        Tap("selectButon");
     }
 
     /// <summary>Puts missiles on the player until it dies (a shield takes one); the menu comes back at game over.</summary>
@@ -218,12 +224,7 @@ public class CharacterTests : GameTest
     [Fact]
     public void RowStartsAtTheSelectedCharacterAndOnlyHorizontalSwipesScroll()
     {
-        OpenCharacters();
-        Tap("testBtn");
-        Engine.Run(0.6f);
-        Swipe(-400);
-        Tap("unlockButton");
-        Tap("selectButon");
+        BuyAndSelectTheThirdCharacter();
         Engine.Run(0.1f);
         Die();
         Engine.Run(3);
