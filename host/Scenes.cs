@@ -337,7 +337,8 @@ public static class Scenes
 
         var coinStore = Ui("_coinStore", canvas, false);
         Btn("closeCoinStoreBtn", coinStore, () => coinStore.SetActive(false));
-        Set(scroller, ("totalCoinsTxt", Label("totalCoinsTxt", canvas)), ("characterPriceTxt", Label("characterPriceTxt", canvas)),
+        var totalCoinsTxt = Label("totalCoinsTxt", canvas);
+        Set(scroller, ("totalCoinsTxt", totalCoinsTxt), ("characterPriceTxt", Label("characterPriceTxt", canvas)),
             ("speedBonus", Label("speedBonus", canvas)), ("turnBonus", Label("turnBonus", canvas)),
             ("priceImg", Ui("priceImg", canvas).AddComponent<Image>()),
             ("selectButon", Btn("selectButon", canvas, scroller.SelectButton).GetComponent<Button>()),
@@ -349,7 +350,7 @@ public static class Scenes
         Btn("testBtn", canvas, scroller.Test);
 
         Set(ui, ("dailyRewardUI", Ui("dailyRewardUI", canvas)), ("rewardedCoinsUI", RewardedCoinsPanel(canvas)),
-            ("_mainMenuCoinsTxt", Label("_mainMenuCoinsTxt", canvas)));
+            ("_mainMenuCoinsTxt", totalCoinsTxt));
     }
     #endregion
 

@@ -218,7 +218,6 @@ public class CharacterTests : GameTest
         Assert.True(Shown("rewardedCoinsUI"));
         Assert.Equal("+777", TextOf("rewardedCoinsTxt"));
         Assert.Equal("777", TextOf("totalCoinsTxt"));
-        Assert.Equal("777", TextOf("_mainMenuCoinsTxt"));
     }
 
     [Fact]

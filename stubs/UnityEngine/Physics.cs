@@ -47,8 +47,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
-
         /// Unscaled radius of the bounding circle around the transform's position.
         internal virtual float BoundingRadius { get { return 0; } }
 

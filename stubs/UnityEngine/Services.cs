@@ -202,19 +202,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { Set(key, 'f', value.ToString("R", CultureInfo.InvariantCulture)); }
         public static void SetString(string key, string value) { Set(key, 's', value ?? ""); }
 
-        public static bool HasKey(string key)
-        {
-            return values.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (values.Remove(key))
-            {
-                Save();
-            }
-        }
-
         public static void DeleteAll()
         {
             values.Clear();
