@@ -25,6 +25,7 @@ public class CharacterScroller : MonoBehaviour
     private GameObject currentCharacter;
     private GameObject lastCurrentCharacter;
     private IEnumerator rotateCoroutine;
+    private IEnumerator snapCoroutine;
     private Vector3 startPos;
     private Vector3 endPos;
     private float startTime;
@@ -152,7 +153,13 @@ public class CharacterScroller : MonoBehaviour
             // Positive when the new character is left of center, which shifts every character
             // right.
             float snapDistance = centerPoint.x - currentCharacter.transform.position.x;
-            StartCoroutine(SnappingAndRotating(snapDistance));            
+            // A snap still running is stopped, so the new one alone centers the character.
+            if (snapCoroutine != null)
+            {
+                StopCoroutine(snapCoroutine);
+            }
+            snapCoroutine = SnappingAndRotating(snapDistance);
+            StartCoroutine(snapCoroutine);
         }
 
         //Update Texts
@@ -215,10 +222,12 @@ public class CharacterScroller : MonoBehaviour
         if (currentCharacter.name.Equals("Char_0(Clone)"))
         {
             _previous.color = _fade;
+            _next.color = _fullColor;
         }
         else if (currentCharacter.name.Equals("Char_8(Clone)"))
         {
             _next.color = _fade;
+            _previous.color = _fullColor;
         }
         else
         {
@@ -470,7 +479,6 @@ public class CharacterScroller : MonoBehaviour
 
         SoundManager.Instance.PlaySound(SoundManager.Instance.button, true, 1f);
         SceneManager.LoadScene("Gameplay");
-        SoundManager.Instance.PlaySound(SoundManager.Instance.button, true, 1f);
     }   
 
     public void Back()

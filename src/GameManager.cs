@@ -524,13 +524,13 @@ public class GameManager : MonoBehaviour
     {
         List<Vector2> list = new List<Vector2>();
 
-        // Viewport coordinates below 0 or above 1 are off screen; these four corner points sit far
-        // outside it.
+        // Viewport coordinates below 0 or above 1 are off screen; these four corner points sit 0.3
+        // of a screen beyond it.
         list.Add(Camera.main.ViewportToWorldPoint(new Vector2(-0.3f, -0.3f)));
-        list.Add(Camera.main.ViewportToWorldPoint(new Vector2(-0.3f, 3.3f)));
+        list.Add(Camera.main.ViewportToWorldPoint(new Vector2(-0.3f, 1.3f)));
 
-        list.Add(Camera.main.ViewportToWorldPoint(new Vector2(3.3f, -0.3f)));
-        list.Add(Camera.main.ViewportToWorldPoint(new Vector2(3.3f, 3.3f)));
+        list.Add(Camera.main.ViewportToWorldPoint(new Vector2(1.3f, -0.3f)));
+        list.Add(Camera.main.ViewportToWorldPoint(new Vector2(1.3f, 1.3f)));
 
         return list;
     }

@@ -58,8 +58,7 @@ public class OffscreenIndicator : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Only the lists are emptied. Indicators already shown keep their active state until the next
-	/// Add or Remove of the same kind.
+	/// Empties the lists and hides every indicator, which Update would no longer move.
 	/// </summary>
 	public void ClearAll()
 	{
@@ -67,6 +66,13 @@ public class OffscreenIndicator : MonoBehaviour {
 		_coin.Clear();
 		_power.Clear();
 		_booster.Clear();
+		foreach (RectTransform[] indicators in new[] { EnemyIndicator, _coinIndicator, _powerIndicator, _boosterIndicator })
+		{
+			foreach (RectTransform indicator in indicators)
+			{
+				indicator.gameObject.SetActive(false);
+			}
+		}
 	}
 
 	/// <summary>

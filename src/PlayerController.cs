@@ -38,6 +38,7 @@ public class PlayerController : MonoBehaviour
 
     [SerializeField]
     private float _protectTimer;
+    private IEnumerator protectCountDown;
 
     private PlayerState playerState = PlayerState.Die;
 
@@ -254,6 +255,11 @@ public class PlayerController : MonoBehaviour
         {
             isProtectorOn = false;
             protector.SetActive(false);
+            // The countdown stops with the shield, so a later shield gets a countdown of its own.
+            if (protectCountDown != null)
+            {
+                StopCoroutine(protectCountDown);
+            }
         }
         else if (tag.Equals("Item"))
         {
@@ -270,7 +276,8 @@ public class PlayerController : MonoBehaviour
                     this.isProtectorOn = true;
                     this.protector.SetActive(true);
                     _protectTimer = 0;
-                    StartCoroutine(ProtectCountDown());
+                    protectCountDown = ProtectCountDown();
+                    StartCoroutine(protectCountDown);
                 }
             }
         }

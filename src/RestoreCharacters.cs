@@ -80,7 +80,7 @@ public class RestoreCharacters : MonoBehaviour {
         Social.localUser.Authenticate((bool success) => {
             if (success)
             {
-                Social.ShowLeaderboardUI();
+                Social.ShowAchievementsUI();
             }
             else
             {

@@ -72,6 +72,16 @@ public class CharacterTests : GameTest
         Assert.Equal(0, X(8), 3);
         Assert.Equal("800", TextOf("characterPriceTxt"));
         Assert.Equal(0.3f, Alpha("nextArrow"), 3);
+
+        // A swipe while the last snap still runs: only the new snap moves the row.
+        Engine.Touch(540, 960);
+        Engine.Frame(F);
+        Engine.Drag(620, 960);
+        Engine.Frame(F);
+        Engine.Release();
+        Engine.Frame(F);
+        Swipe(200);
+        Assert.Equal(System.Math.Round(X(0) / 5) * 5, X(0), 3);
     }
 
     [Fact]
@@ -198,7 +208,7 @@ public class CharacterTests : GameTest
         Assert.False(chars[5].GetComponent<CharacterInfo>().IsUnlocked);
 
         Tap("showAchievementsBtn");
-        Assert.Contains("Game Center: leaderboard", Printed);
+        Assert.Contains("Game Center: achievements", Printed);
         Tap("resetAchievementsBtn");
         Tap("fetchAchievementsBtn");
         Assert.EndsWith("Reset done.\nNo achievements returned", TextOf("_restoreInfoText"));

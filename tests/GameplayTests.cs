@@ -133,10 +133,14 @@ public class GameplayTests : GameTest
         Engine.Frame(1 / 60f);
         Assert.False(Shown("protector"));
         Assert.Equal(GameState.Playing, GameManager.Instance.GameState);
+        PickUp(UnityEngine.Object.FindObjectsOfType<ItemController>().First(i => i.itemType == ItemType.Protector), player);
 
         RunSafely(3);
         Assert.DoesNotContain(ghosts, g => g.activeSelf);
         Assert.Contains(Engine.Objects, o => o.name == "GhostExplosion(Clone)" && o.activeSelf);
+        // The shield taken after the ghost's hit lasts its full time.
+        RunSafely(GameManager.Instance.protectTime - 3.5f);
+        Assert.True(Shown("protector"));
     }
 
     [Fact]

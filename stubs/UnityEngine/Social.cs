@@ -55,9 +55,9 @@ namespace UnityEngine
             callback?.Invoke(achievements.ConvertAll(a => (IAchievement)a).ToArray());
         }
 
-        public static void ShowLeaderboardUI()
+        public static void ShowAchievementsUI()
         {
-            Console.WriteLine("Game Center: leaderboard");
+            Console.WriteLine("Game Center: achievements");
         }
 
         internal static void ResetAchievements()
